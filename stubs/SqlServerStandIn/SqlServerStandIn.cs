@@ -102,9 +102,7 @@ namespace System.Data.SqlServerCe
         public override object ExecuteScalar() => inner.ExecuteScalar();
         protected override DbParameter CreateDbParameter() => inner.CreateParameter();
 
-        public new SqlCeDataReader ExecuteReader() => ExecuteReader(CommandBehavior.Default);
-        public new SqlCeDataReader ExecuteReader(CommandBehavior behavior) => new SqlCeDataReader(inner.ExecuteReader(behavior));
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => ExecuteReader(behavior);
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => new SqlCeDataReader(inner.ExecuteReader(behavior));
 
         protected override void Dispose(bool disposing)
         {
