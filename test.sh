@@ -10,7 +10,9 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y $packages
 fi
 
-pg_ctlcluster 15 main status >/dev/null || pg_ctlcluster 15 main start
+# `status` trusts any live process with the stale pid file's PID; `start` checks that it is postgres (2: already running).
+pg_ctlcluster 15 main start || [ $? -eq 2 ]
+for _ in $(seq 60); do pg_isready -q && break; sleep 0.5; done
 runuser -u postgres -- psql -q <<'SQL'
 SELECT 'CREATE ROLE creditmax LOGIN PASSWORD ''creditmax''' WHERE NOT EXISTS (SELECT FROM pg_roles WHERE rolname = 'creditmax')\gexec
 DROP DATABASE IF EXISTS "Lanmenex";
