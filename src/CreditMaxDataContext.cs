@@ -371,9 +371,9 @@ namespace DebtorCreditMax.Data
         public DateTime DeliveryDate { get; set; }
 
         /// <summary>
-        /// Up to 6 attempts (tries 0 to 5) with a 10 s sleep after each failure, so about 60 s at
-        /// worst. After the last failure it returns without throwing, so callers cannot tell
-        /// success from failure. The returned bool is ignored; only an exception counts as failure.
+        /// Up to 6 attempts (tries 0 to 5) with a 10 s sleep after each failure but the last, so
+        /// about 50 s at worst. The last failure is thrown on to the caller. The returned bool is
+        /// ignored; only an exception counts as failure.
         /// </summary>
         public void RemoveInvBlockAndSetReady()
         {
@@ -390,6 +390,8 @@ namespace DebtorCreditMax.Data
                 }
                 catch(Exception ex)
                 {
+                    if (tries == 5)
+                        throw;
                     System.Threading.Thread.Sleep(10000);
                     tries++;
                     continue;
@@ -416,12 +418,16 @@ namespace DebtorCreditMax.Data
                     // SOAP faults are retried like any exception.
                     if (sex.Message == "Du kan ikke genåbne ordren.")
                         break;
+                    if (tries == 5)
+                        throw;
                     System.Threading.Thread.Sleep(10000);
                     tries++;
                     continue;
                 }
                 catch (Exception ex)
                 {
+                    if (tries == 5)
+                        throw;
                     System.Threading.Thread.Sleep(10000);
                     tries++;
                     continue;
@@ -451,12 +457,16 @@ namespace DebtorCreditMax.Data
                     if (sex.Message == "Du kan ikke genåbne ordren.")
                         break;
 
+                    if (tries == 5)
+                        throw;
                     System.Threading.Thread.Sleep(10000);
                     tries++;
                     continue;
                 }
                 catch(Exception ex)
                 {
+                    if (tries == 5)
+                        throw;
                     System.Threading.Thread.Sleep(10000);
                     tries++;
                     continue;

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
+using System.Web.Services.Protocols;
 using DebtorCreditMax.Data;
 using DebtorCreditMax.Data.CreditMaxWs;
 using Xunit;
@@ -24,6 +25,14 @@ public class OrderJobsTests : Lanmenex
         Assert.True(watch.Elapsed < TimeSpan.FromSeconds(5), "retried instead of ending at the fault");
     }
 
+    /// <summary>The service faults on every try for an order that is gone; the call ends by throwing that fault.</summary>
+    static void AssertThrowsWhenGone(int orderNo, Func<OrderRow, Action> call)
+    {
+        Action action = call(Reload(orderNo));
+        Sql("DELETE FROM EW$Salgsordre WHERE Nummer = {0}", orderNo);
+        Assert.ThrowsAny<SoapException>(action);
+    }
+
     public OrderJobsTests()
     {
         Debtor("T8", "LS", 0m, 0);
@@ -37,6 +46,8 @@ public class OrderJobsTests : Lanmenex
     {
         Queries.GetDebtors("T8")["T8"].Orders[9801].RemoveInvBlockAndSetReady();
         AssertState(9801, ready: true, blocked: false);
+
+        AssertThrowsWhenGone(9803, order => order.RemoveInvBlockAndSetReady);
     }
 
     [Fact]
@@ -47,6 +58,8 @@ public class OrderJobsTests : Lanmenex
 
         AssertAtOnce(Reload(9803).RemoveReadyAndSetBlocked);
         AssertState(9803, ready: false, blocked: false);
+
+        AssertThrowsWhenGone(9802, order => order.RemoveReadyAndSetBlocked);
     }
 
     [Fact]
@@ -57,6 +70,8 @@ public class OrderJobsTests : Lanmenex
 
         AssertAtOnce(Reload(9802).RemoveBlock);
         AssertState(9802, ready: true, blocked: false);
+
+        AssertThrowsWhenGone(9801, order => order.RemoveBlock);
     }
 
     [Fact]
