@@ -336,7 +336,7 @@ namespace DebtorCreditMax.Data
                 {
                     _ws = new DebtorCreditMax.Data.CreditMaxWs.CREDITMAX();
                     _ws.UseDefaultCredentials = false;
-                    _ws.Credentials = new System.Net.NetworkCredential("01", "<password>");
+                    _ws.Credentials = new System.Net.NetworkCredential("01", Properties.Settings.Default.CreditMaxWsPassword);
                 }
                 return _ws;
             }

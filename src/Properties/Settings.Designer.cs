@@ -33,5 +33,14 @@ namespace DebtorCreditMax.Data.Properties {
                 return ((string)(this["DebtorCreditMax_Data_CreditMaxWs_CREDITMAX"]));
             }
         }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("<password>")]
+        public string CreditMaxWsPassword {
+            get {
+                return ((string)(this["CreditMaxWsPassword"]));
+            }
+        }
     }
 }
