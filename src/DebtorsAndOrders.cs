@@ -388,7 +388,7 @@ namespace DebtorCreditMax.Data
                     success = true;
                     return;
                 }
-                catch(Exception ex)
+                catch (Exception)
                 {
                     if (tries == 5)
                         throw;
@@ -424,7 +424,7 @@ namespace DebtorCreditMax.Data
                     tries++;
                     continue;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     if (tries == 5)
                         throw;
@@ -463,7 +463,7 @@ namespace DebtorCreditMax.Data
                     tries++;
                     continue;
                 }
-                catch(Exception ex)
+                catch (Exception)
                 {
                     if (tries == 5)
                         throw;
