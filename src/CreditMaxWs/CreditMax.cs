@@ -32,7 +32,7 @@ namespace DebtorCreditMax.Data.CreditMaxWs {
 			}
 		}
 		
-		public string Url {
+		public new string Url {
 			get {
 				return base.Url;
 			}
@@ -174,7 +174,7 @@ namespace DebtorCreditMax.Data.CreditMaxWs {
 
 
 		/// <remarks/>
-		public void CancelAsync(object userState) {
+		public new void CancelAsync(object userState) {
 			base.CancelAsync(userState);
 		}
 		
