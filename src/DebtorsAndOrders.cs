@@ -204,46 +204,46 @@ namespace DebtorCreditMax.Data
         {
             get
             {
-                decimal CalculatedCreditMax = 0;
+                decimal calculated = 0;
                 if (PaymentType != "LS")
                 {
                     if (
                         InvoiceCount >= 3 && InvoicedAmount > 250000)
-                        CalculatedCreditMax = 50000;
+                        calculated = 50000;
                     else if (
                         InvoiceCount >= 3 && InvoicedAmount > 100000)
-                        CalculatedCreditMax = 25000;
+                        calculated = 25000;
                     else if (
                         InvoiceCount >= 3)
-                        CalculatedCreditMax = 10000;
+                        calculated = 10000;
                     else if (
                         InvoiceCount < 0)
-                        CalculatedCreditMax = 0;
+                        calculated = 0;
                     
                 }
                 else
                 {
                     if (
                         InvoicedAmount > 250000)
-                        CalculatedCreditMax = 100000;
+                        calculated = 100000;
                     else if (
                         InvoicedAmount > 100000)
-                        CalculatedCreditMax = 50000;
+                        calculated = 50000;
                     else if (
                         InvoicedAmount > 10000)
-                        CalculatedCreditMax = 25000;
+                        calculated = 25000;
                     else if (
                         InvoiceCount == 0)
-                        CalculatedCreditMax = 10000;
+                        calculated = 10000;
                                 
                 }
                 // The stored limit wins when locked or higher, so the result is never below
                 // CreditMax. Example: non-LS, 5 invoices, 150000 invoiced gives 25000, but with
                 // CreditMax 30000 the result is 30000.
-                if (LockedCreditMax || CreditMax>CalculatedCreditMax)
+                if (LockedCreditMax || CreditMax>calculated)
                     return this.CreditMax;
                     
-                return CalculatedCreditMax;
+                return calculated;
              }
         }
 
